@@ -281,8 +281,7 @@ return Header.Value;
         }
         public ITagProperty[] GetTags2a5d97c0_14d8_408b_a0fe_c008da3f97d7()
         {
-            ITagProperty[] tags = new ITagProperty[0];
-            return tags;
+            return new ITagProperty[0];
         }
         public ITagProperty[] GetScreenTags2a5d97c0_14d8_408b_a0fe_c008da3f97d7()
         {
@@ -301,8 +300,7 @@ Value.Value = !(bool)Value.Value;
         #region Dynamic Text Var_@_Expression XXXXX Text Tag 003
         public ITagProperty[] GetTagsd073fd19_733c_4bec_950a_0ee2b6805d78()
         {
-            ITagProperty[] tags = new ITagProperty[0];
-            return tags;
+            return new ITagProperty[0];
         }
         public ITagProperty[] GetScreenTagsd073fd19_733c_4bec_950a_0ee2b6805d78()
         {
@@ -318,8 +316,7 @@ return Value.Value;
         }
         public ITagProperty[] GetTagsc36a1fc4_8bdd_4193_b264_c8d031be0a7b()
         {
-            ITagProperty[] tags = new ITagProperty[0];
-            return tags;
+            return new ITagProperty[0];
         }
         public ITagProperty[] GetScreenTagsc36a1fc4_8bdd_4193_b264_c8d031be0a7b()
         {
