@@ -65,12 +65,12 @@ namespace Graphics
     public class GDocument : IGDocumentWrapper, Kernel.Logic.ILogicalUnit
     {
         readonly IGWindow m_Window;
-        readonly Dictionary<string, object> m_Objects;
+        readonly Dictionary<string, Objects.ScriptObjects.ScriptGraphicObject> m_Objects;
 
         public GDocument(IGWindow window, params Objects.ScriptObjects.ScriptGraphicObject[] objects)
         {
             m_Window = window;
-            m_Objects = objects.ToDictionary(o => o.Name, o => (object)o);
+            m_Objects = objects.ToDictionary(o => o.Name);
         }
 
         public IGWindow getWindow() { return m_Window; }
